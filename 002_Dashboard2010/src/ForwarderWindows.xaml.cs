@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-using PrileVo.Frc.Dashboard.ImageProcessing;
 using PrileVo.Frc.Dashboard.Clients;
 
 namespace Dashboard2010
@@ -14,7 +13,8 @@ namespace Dashboard2010
     {
         private PrileVo.Frc.Dashboard.ProcessingGraphs.ProcessingGraph _ProcessingTree;
         /// <summary>
-        /// Graph to show and stop. Set it before Show, because Loaded binds it as the DataContext.
+        /// Graph to show, run and stop. Set it before Show, because Loaded binds it as the DataContext
+        /// and runs it.
         /// </summary>
         public PrileVo.Frc.Dashboard.ProcessingGraphs.ProcessingGraph ProcessingTree
         {
@@ -30,6 +30,7 @@ namespace Dashboard2010
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             DataContext = this.ProcessingTree;
+            ProcessingTree.Run();
         }
 
         private void Window_Closed(object sender, EventArgs e)

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
-using PrileVo.Frc.Dashboard.ImageProcessing;
 using PrileVo.Frc.Dashboard.Clients.Playback;
 using PrileVo.Frc.Dashboard.Clients.Playback.Core;
 using Dashboard2010.Model;

@@ -3,6 +3,9 @@ namespace Dashboard2010
   using System.Windows;
   using System.Windows.Controls;
   using PrileVo.Frc.Dashboard.Clients;
+  using PrileVo.Frc.Dashboard.Clients.Playback;
+  using PrileVo.Frc.Dashboard.Clients.Raw;
+  using PrileVo.Frc.Dashboard.ProcessingGraphs;
   using DashVM=Dashboard2010.Model.DashVM;
 
 
@@ -35,21 +38,25 @@ namespace Dashboard2010
         string session=dlg.FileName;
 
         // Create a playback engine to feed the "client" that we pass to the GUI.
-        var player=new PrileVo.Frc.Dashboard.Clients.Playback.DashboardRecordPlayer(session);
+        var player=new DashboardRecordPlayer { RecordingFilename=session };
+
+        // The proxy moves the player's packets onto this window's Dispatcher, to the dashboard behind it.
+        var device=new UIDashboardProxy(Dispatcher) { DownstreamProcessors={ new DashboardData2010() } };
+        player.DownstreamProcessors.Add(device);
+        
+        // Plumb it all together to the dashboard. The graph runs a camera tree too: an empty proxy here.
+        dashboard=new DashVM(new ProcessingGraph { DashboardClient=player, CameraClient=new UICameraProxy() }, Dispatcher);
 
         // Create a data switch to connect the playback engine to the UI, since the UI only speaks to dashboard clients.
-        var control=new Dashboard2010.Model.PlaybackControl(player);
-        // The player is passed twice because it serves both roles the proxy takes.
-        var device=new UIDashboardProxy(player, player, Dispatcher);
-        
-        // Plumb it all together to the dashboard.
-        dashboard=new DashVM(device, device, false);
+        var control=new Dashboard2010.Model.PlaybackControl(RecordPlayerManager.GetPlayer(player.GraphID));
         dashboard.Playback=control;
         break;
 
       default:        // Default to the live dashboard client.
         // The live client listens on port 1103 and raises updates on this window's Dispatcher.
-        dashboard=new DashVM(1103, Dispatcher);
+        var live=new DashboardClient { IncommingPort=1103 };
+        live.DownstreamProcessors.Add(new UIDashboardProxy(Dispatcher) { DownstreamProcessors={ new DashboardData2010() } });
+        dashboard=new DashVM(new ProcessingGraph { DashboardClient=live, CameraClient=new UICameraProxy() }, Dispatcher);
         break;
       }
 

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 
 using Dashboard2010.Model;
 using PrileVo.Frc.Dashboard.Clients.Playback;
-using PrileVo.Frc.Dashboard.Clients.Video;
 
 namespace Dashboard2010.DashboardControls
 {

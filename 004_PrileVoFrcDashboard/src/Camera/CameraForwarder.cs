@@ -102,7 +102,8 @@ namespace PrileVo.Frc.Dashboard.Camera
     public override void Process(byte[] data)
     {
 
-      foreach (CameraClientInfo i in clients)
+      // A copy, since the listener thread adds viewers and a failed Send removes one.
+      foreach (CameraClientInfo i in clients.ToArray())
       {
         BigEndianBitConverter bebc = new BigEndianBitConverter();
 
@@ -114,9 +115,17 @@ namespace PrileVo.Frc.Dashboard.Camera
         bebc.GetBytes(data.Length).CopyTo(outData, 4);
         data.CopyTo(outData, 8);
 
-        // An exception from Send leaves Process, so viewers later in the list do not get this
-        // frame.
-        i.Connection.Send(outData);
+        // A viewer that has gone away makes Send throw: it is dropped, and the viewers after it
+        // still get this frame.
+        try
+        {
+          i.Connection.Send(outData);
+        }
+        catch (SocketException)
+        {
+          i.Connection.Close();
+          clients.Remove(i);
+        }
       }
     }
 

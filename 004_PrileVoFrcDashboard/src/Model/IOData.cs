@@ -137,7 +137,7 @@ namespace PrileVo.Frc.Dashboard.Model
     public DigitalSidecarData DigitalSidecar4
     {
       get { return DigitalSidecars[0]; }
-      set { DigitalSidecars[1] = value; }
+      set { DigitalSidecars[0] = value; }
     }
   }
 }

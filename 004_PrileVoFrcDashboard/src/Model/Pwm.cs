@@ -116,7 +116,7 @@ namespace PrileVo.Frc.Dashboard.Model
 		private int ReverseValue(int input)
 		{
 			input -= Min;						//Shift to zero
-			input = Max - input;		//Invert number
+			input = Max - Min - input;	//Invert number within the range
 			input += Min;						//Shift back end
 			return input;
 		}

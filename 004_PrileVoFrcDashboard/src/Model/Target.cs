@@ -27,7 +27,7 @@ namespace PrileVo.Frc.Dashboard.Model
       {
         using(EndianBinaryReader reader = new EndianBinaryReader(new BigEndianBitConverter(), ms))
         {
-          Score = reader.ReadDouble();
+          Score = reader.ReadSingle();
           // C# evaluates arguments left to right, so the first single read becomes the first
           // TargetPosition argument.
           Position = new TargetPosition(reader.ReadSingle(), reader.ReadSingle());
@@ -124,8 +124,8 @@ namespace PrileVo.Frc.Dashboard.Model
 
     public static int DataSize
     {
-      // 8 + 4 + 4 + 4 × 8 = 44 bytes, matching the reads in the byte-array constructor.
-      get { return 8 + 4 + 4 + 8 + 8 + 8 + 8; }
+      // 4 + 4 + 4 + 4 × 8 = 44 bytes, matching the reads in the byte-array constructor.
+      get { return 4 + 4 + 4 + 8 + 8 + 8 + 8; }
     }
     
     #region INotifyPropertyChanged Members

@@ -1,7 +1,6 @@
 using System;
 using PrileVo.Frc.Dashboard.Clients.Playback.Core;
 using PrileVo.Frc.Dashboard.Clients;
-using PrileVo.Frc.Dashboard.Diagnostics;
 using PrileVo.Frc.Dashboard.ProcessingGraphs;
 
 namespace PrileVo.Frc.Dashboard.Clients.Playback
