@@ -9,6 +9,10 @@ using System.Threading;
 using PrileVo.Frc.Dashboard.Clients;
 using Xunit;
 
+// The library's client, recorder and player managers are static dictionaries that the program
+// fills from one thread, its window's; the tests do the same.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PrileVo.Tests
 {
     /// <summary>

@@ -61,18 +61,18 @@ namespace PrileVo.Tests
             };
             graph.Run();
             Net.SendUdp(port, Packets.Build(7, Status("##status##", 123.5, 4242), Io(true, 0x5A)));
-            Net.WaitUntil(() => data.StatusData.Time == 4242);
+            Net.WaitUntil(() => data.StandardData.SelonoidModules[0].Outputs == 0x5A);
             graph.Stop();
 
             Assert.Equal(7, data.NonUserData.PacketNumber);
             Assert.Equal(123.5, data.StatusData.CurrentHeading);
+            Assert.Equal(4242, data.StatusData.Time);
             Assert.Equal(new[] { 1.5, 2.5 }, data.StatusData.Targets.Select(t => t.Score));
             IOData io = data.StandardData;
             Assert.Equal(11.5f, io.AnalogModules[1].Inputs[2]);
             Assert.Equal(0x21, io.DigitalSidecars[1].RelaysReverse);
             Assert.Equal(55, io.DigitalSidecars[0].Pwms[2].Value);
             Assert.Equal(200, io.DigitalSidecars[0].Pwms[3].Value);
-            Assert.Equal(0x5A, io.SelonoidModules[0].Outputs);
             // Stop closed the socket, so the port is free again.
             new UdpClient(port).Close();
         }

@@ -15,8 +15,7 @@ namespace PrileVo.Frc.Dashboard.Camera
     {
         private readonly string hostname;
         private readonly int port;
-        private TcpClient connection;
-        private Thread readerThread;
+        private CancellationTokenSource stopping;
 
         public CoreCameraClient (string hostname, int port)
         {
@@ -40,44 +39,39 @@ namespace PrileVo.Frc.Dashboard.Camera
         public void BeginUpdating ()
         {
             IsRunning = true;
-            readerThread = new Thread (ReadTask);
-            readerThread.Name = "CameraReader";
-            readerThread.IsBackground = true;
-            readerThread.Start ();
+            stopping = new CancellationTokenSource ();
+            CancellationToken stop = stopping.Token;
+            Thread reader = new Thread (() => ReadTask (stop));
+            reader.Name = "CameraReader";
+            reader.IsBackground = true;
+            reader.Start ();
         }
 
         /// <summary>
-        /// Closing the connection ends the connect or read under way, and the pulse the wait before
-        /// a retry, so the thread ends.
+        /// Closes the connection, which ends the connect or read under way, and so the thread. The
+        /// thread is not waited for: it may be handing a frame to a dispatcher, which can be the
+        /// caller's own thread.
         /// </summary>
         public void StopUpdating ()
         {
-            lock (this) {
-                IsRunning = false;
-                if (connection != null)
-                    connection.Close ();
-                Monitor.PulseAll (this);
-            }
-            readerThread.Join ();
+            IsRunning = false;
+            stopping.Cancel ();
         }
 
         /// <summary>
         /// Reads frames as CameraForwarder writes them: the marker 1,0,0,0, a big-endian Int32
         /// length, then that many bytes of JPEG. The robot or the local player may start later than
-        /// the dashboard, so a failed or dropped connection is tried again after a second for as
-        /// long as this client is listening.
+        /// the dashboard, so a failed or dropped connection is tried again after a second until
+        /// stopped.
         /// </summary>
-        private void ReadTask ()
+        private void ReadTask (CancellationToken stop)
         {
-            while (true) {
-                lock (this) {
-                    if (!IsRunning)
-                        return;
-                    connection = new TcpClient ();
-                }
-                try {
-                    connection.Connect (hostname, port);
-                    using (var reader = new EndianBinaryReader (new BigEndianBitConverter (), connection.GetStream ())) {
+            while (!stop.IsCancellationRequested) {
+                using (var connection = new TcpClient ())
+                using (stop.Register (connection.Close)) {
+                    try {
+                        connection.Connect (hostname, port);
+                        var reader = new EndianBinaryReader (new BigEndianBitConverter (), connection.GetStream ());
                         while (true) {
                             reader.ReadBytes (4);
                             int length = reader.ReadInt32 ();
@@ -86,15 +80,11 @@ namespace PrileVo.Frc.Dashboard.Camera
                                 break;
                             SendNewData (frame);
                         }
+                    } catch (Exception e) {
+                        Debug.WriteLine (e.Message);
                     }
-                } catch (Exception e) {
-                    Debug.WriteLine (e.Message);
                 }
-                connection.Close ();
-                lock (this) {
-                    if (IsRunning)
-                        Monitor.Wait (this, 1000);
-                }
+                stop.WaitHandle.WaitOne (1000);
             }
         }
 

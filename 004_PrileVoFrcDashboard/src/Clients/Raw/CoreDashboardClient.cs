@@ -13,7 +13,6 @@ namespace PrileVo.Frc.Dashboard.Clients.Raw
     public class CoreDashboardClient : DashboardProcessor
     {
         private UdpClient socket;
-        private Thread receiverThread;
 
         public CoreDashboardClient ()
         {
@@ -39,29 +38,29 @@ namespace PrileVo.Frc.Dashboard.Clients.Raw
         {
             socket = new UdpClient (IncommingPort);
             IsRunning = true;
-            receiverThread = new Thread (ReceiveTask);
-            receiverThread.Name = "DashboardReceiver";
-            receiverThread.IsBackground = true;
-            receiverThread.Start ();
+            Thread receiver = new Thread (ReceiveTask);
+            receiver.Name = "DashboardReceiver";
+            receiver.IsBackground = true;
+            receiver.Start (socket);
         }
 
         /// <summary>
-        /// Closing the socket ends the receive under way, so the thread ends and the port is free
-        /// for a later BeginUpdating.
+        /// Closing the socket ends the receive under way, so its thread ends and the port is free
+        /// for a later BeginUpdating. The thread is not waited for: it may be handing a packet to
+        /// a dispatcher, which can be the caller's own thread.
         /// </summary>
         public void StopListening ()
         {
             IsRunning = false;
             socket.Close ();
-            receiverThread.Join ();
         }
 
-        private void ReceiveTask ()
+        private void ReceiveTask (object receiving)
         {
             IPEndPoint remote = new IPEndPoint (IPAddress.Any, 0);
             try {
-                while (IsRunning)
-                    SendNewData (socket.Receive (ref remote));
+                while (true)
+                    SendNewData (((UdpClient)receiving).Receive (ref remote));
             } catch (SocketException) {
                 // StopListening closed the socket.
             } catch (ObjectDisposedException) {
