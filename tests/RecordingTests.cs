@@ -43,7 +43,8 @@ namespace PrileVo.Tests
         /// </summary>
         string Record(params byte[][] imagesAndPackets)
         {
-            var recorder = new CoreDataRecorder { DataDirectory = folder };
+            // A folder inside the test's, since the images folder is built beside the recordings'.
+            var recorder = new CoreDataRecorder { DataDirectory = Path.Combine(folder, "recordings") };
             recorder.Open();
             for (int i = 0; i < imagesAndPackets.Length; i += 2)
             {
@@ -52,7 +53,7 @@ namespace PrileVo.Tests
                 recorder.RecordDashboardData(imagesAndPackets[i + 1]);
             }
             recorder.Close();
-            return Directory.GetFiles(folder, "*.frcreplay").Single();
+            return Directory.GetFiles(recorder.DataDirectory, "*.frcreplay").Single();
         }
 
         [Fact]
