@@ -27,8 +27,12 @@ namespace PrileVo.Tests
             var forwarder = new CameraForwarder { ListenerPort = port };
             var keeper = new Keeper();
             var client = new CameraClient { HostName = "localhost", PortNumber = port, DownstreamProcessors = { keeper } };
+            // A second node on the same camera shares its client: stopping it leaves this one's reading.
+            var leaving = new CameraClient { HostName = "localhost", PortNumber = port };
             forwarder.Run();
             client.Run();
+            leaving.Run();
+            leaving.Stop();
             byte[] warmUp = { 0 };
             FeedUntilKept(forwarder, warmUp, keeper);
 

@@ -129,10 +129,13 @@ namespace PrileVo.Tests
             var telemetry = new Keeper();
             Player(oldFile, telemetry, new Keeper()).AdvanceFrames(1);
             Assert.Equal(Packet(1), telemetry.Received.Single());
+            // Loading closed the file, so it can be written again.
+            File.WriteAllBytes(oldFile, Packet(0));
 
             string newFile = Path.Combine(folder, "new.frcreplay");
             File.WriteAllBytes(newFile, BitConverter.GetBytes(1103).Concat(BitConverter.GetBytes(2)).Concat(Packet(0)).ToArray());
             Assert.Throws<InvalidOperationException>(() => new CoreRecordPlayer(newFile));
+            File.WriteAllBytes(newFile, Packet(0));
         }
 
         [Fact]
@@ -183,6 +186,10 @@ namespace PrileVo.Tests
             int kept = telemetry.Received.Count;
             System.Threading.Thread.Sleep(200);
             Assert.Equal(kept, telemetry.Received.Count);
+            // Slow motion: under a quarter of normal speed still plays, a frame a tick.
+            player.PlaybackSpeed = 0.2;
+            Net.WaitUntil(() => telemetry.Received.Count > kept);
+            player.PlaybackSpeed = 0;
 
             telemetry.Received.Clear();
             player.CurrentFrame = player.FrameCount - 1;

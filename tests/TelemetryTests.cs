@@ -59,7 +59,11 @@ namespace PrileVo.Tests
                 DashboardClient = new DashboardClient { IncommingPort = port, DownstreamProcessors = { data } },
                 CameraClient = new Keeper()
             };
+            // A second node on the port shares its client: stopping it leaves the graph's listening.
+            var leaving = new DashboardClient { IncommingPort = port };
             graph.Run();
+            leaving.Run();
+            leaving.Stop();
             Net.SendUdp(port, Packets.Build(7, Status("##status##", 123.5, 4242), Io(true, 0x5A)));
             Net.WaitUntil(() => data.StandardData.SelonoidModules[0].Outputs == 0x5A);
             graph.Stop();
@@ -73,6 +77,8 @@ namespace PrileVo.Tests
             Assert.Equal(0x21, io.DigitalSidecars[1].RelaysReverse);
             Assert.Equal(55, io.DigitalSidecars[0].Pwms[2].Value);
             Assert.Equal(200, io.DigitalSidecars[0].Pwms[3].Value);
+            io.DigitalSidecar4 = io.DigitalSidecars[1];
+            Assert.Same(io.DigitalSidecars[1], io.DigitalSidecar4);
             // Stop closed the socket, so the port is free again.
             new UdpClient(port).Close();
         }

@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace PrileVo.Frc.Dashboard.Camera
 {
     public class CameraClient : RawCameraProcessor
@@ -120,9 +122,12 @@ namespace PrileVo.Frc.Dashboard.Camera
             base.Run ();
         }
 
+        /// <summary>
+        /// The shared client stops only when no other node on its connection is running.
+        /// </summary>
         public override void Stop ()
         {
-            if (client.Listening) {
+            if (client.Listening && !client.DownstreamProcessors.OfType<CameraClient> ().Any (c => c != this && c.IsRunning)) {
                 client.StopUpdating ();
             }
             base.Stop ();

@@ -62,9 +62,15 @@ namespace PrileVo.Frc.Dashboard.Camera
       listenerThread.Start();
     }
 
+    /// <summary>
+    /// Closes every viewer's connection too; viewers connect again once listening starts again.
+    /// </summary>
     private void StopListening()
     {
       listening = false;
+      foreach (CameraClientInfo i in clients.ToArray())
+        i.Connection.Close();
+      clients.Clear();
     }
 
     private void ListenerTask()

@@ -94,13 +94,13 @@ namespace PrileVo.Frc.Dashboard.Clients
 		}
 
     /// <summary>
-    /// Clips length to the bytes left in the stream. With 20 bytes left, 100 gives 20 and 8 gives
-    /// 8.
+    /// Clips length to the bytes left in the stream. With 20 bytes left, 100 gives 20, 8 gives 8
+    /// and -1 gives 0.
     /// </summary>
     private static int BoundedLength(int length, Stream stream)
     {
       long remaining = stream.Length - stream.Position;
-      return length > remaining ? (int)remaining : length;
+      return length > remaining ? (int)remaining : Math.Max(length, 0);
     }
 
     public NonUserData NonUserData

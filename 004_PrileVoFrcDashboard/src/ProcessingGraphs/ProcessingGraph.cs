@@ -114,9 +114,18 @@ namespace PrileVo.Frc.Dashboard.ProcessingGraphs
 		    DashboardClient.GraphID = TreeID;
 		    CameraClient.GraphID = TreeID;
 
-		    // If either Run throws, IsRunning stays false.
+		    // If either Run throws, IsRunning stays false, and a dashboard client already started
+		    // is stopped again.
 		    DashboardClient.Run();
-		    CameraClient.Run();
+		    try
+		    {
+		      CameraClient.Run();
+		    }
+		    catch
+		    {
+		      DashboardClient.Stop();
+		      throw;
+		    }
         IsRunning = true;
       }
     }

@@ -46,9 +46,10 @@ namespace PrileVo.Frc.Dashboard.Clients.Playback
             }
             player.DashboardProcessors.Add (this);
             player.DashboardFile = filename;
-            // Starts the player's timer at normal speed. Frames that arrive before base.Run marks
-            // this node running are dropped.
-            player.PlaybackSpeed = 1;
+            // Starts the player's timer at normal speed once a file is loaded. Frames that arrive
+            // before base.Run marks this node running are dropped.
+            if (player.DashboardFile != null)
+                player.PlaybackSpeed = 1;
             GraphOutputs [CorePlayerOutput] = player;
         }
 

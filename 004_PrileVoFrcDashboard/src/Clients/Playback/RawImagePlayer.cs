@@ -48,12 +48,16 @@ namespace PrileVo.Frc.Dashboard.Clients.Playback
 
     void TimerHandler(object sender, System.Timers.ElapsedEventArgs e)
     {
-      // Wraps to the first image. With no .jpg files, images[0] throws on every tick.
-      if (imageIndex >= images.Count)
-        imageIndex = 0;
+      // Wraps to the first image. With no .jpg files, images[0] throws on every tick. Ticks that
+      // overlap take their turn, so each reads and moves the index alone.
+      lock (images)
+      {
+        if (imageIndex >= images.Count)
+          imageIndex = 0;
 
-      ParseImage(images[imageIndex]);
-      imageIndex++;
+        ParseImage(images[imageIndex]);
+        imageIndex++;
+      }
     }
 
     private void ParseImage(string filename)

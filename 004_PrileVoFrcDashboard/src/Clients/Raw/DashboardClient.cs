@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using MiscUtil.IO;
 using MiscUtil.Conversion;
 using System.Diagnostics;
@@ -54,9 +55,12 @@ namespace PrileVo.Frc.Dashboard.Clients.Raw
             base.Run ();
         }
 
+        /// <summary>
+        /// The shared client stops listening only when no other node on its port is running.
+        /// </summary>
         public override void Stop ()
         {
-            if (client.Listening)
+            if (client.Listening && !client.DownstreamProcessors.OfType<DashboardClient> ().Any (c => c != this && c.IsRunning))
                 client.StopListening ();
             base.Stop ();
         }

@@ -63,41 +63,43 @@ namespace PrileVo.Frc.Dashboard.Clients.Playback.Core
         /// </summary>
         public void LoadFrames(string fileName)
         {
-            var stream=new FileStream(fileName, FileMode.Open, FileAccess.Read);
-            var br=new BinaryReader(stream);
-            dataFrames=new List<byte[]>();
-            frameImages=new List<long>();
-            var hasHeader=br.ReadInt32();
-            if(hasHeader==1103) {
-                version = br.ReadInt32();
-            } else {
-                version=0;
-                br.BaseStream.Position=0;
-            }
-            switch(version) {
-            case 0:
-                imagesEnabled=false;
-                break;
-            case 1:
-                imagesEnabled=br.ReadBoolean();
-                imageDirectory=string.Format("{0}\\images",new FileInfo(fileName).DirectoryName);
-                break;
-            default:
-                throw new InvalidOperationException("File version not supported.");
-
-            }
-            do
+            using(var stream=new FileStream(fileName, FileMode.Open, FileAccess.Read))
+            using(var br=new BinaryReader(stream))
             {
-                switch(version) 
-                {
-                    case 1:
-                        frameImages.Add(br.ReadInt64());
-                        break;
-                    default:
-                        break;
+                dataFrames=new List<byte[]>();
+                frameImages=new List<long>();
+                var hasHeader=br.ReadInt32();
+                if(hasHeader==1103) {
+                    version = br.ReadInt32();
+                } else {
+                    version=0;
+                    br.BaseStream.Position=0;
                 }
-                dataFrames.Add(br.ReadBytes(1018));
-            } while(stream.Position < stream.Length);
+                switch(version) {
+                case 0:
+                    imagesEnabled=false;
+                    break;
+                case 1:
+                    imagesEnabled=br.ReadBoolean();
+                    imageDirectory=string.Format("{0}\\images",new FileInfo(fileName).DirectoryName);
+                    break;
+                default:
+                    throw new InvalidOperationException("File version not supported.");
+
+                }
+                do
+                {
+                    switch(version) 
+                    {
+                        case 1:
+                            frameImages.Add(br.ReadInt64());
+                            break;
+                        default:
+                            break;
+                    }
+                    dataFrames.Add(br.ReadBytes(1018));
+                } while(stream.Position < stream.Length);
+            }
             RaisePropertyChanged("FrameCount");
         }
         private void TimerHandler(object sender, object e)
@@ -158,11 +160,11 @@ namespace PrileVo.Frc.Dashboard.Clients.Playback.Core
                 {
                     dashboardTimer.Enabled=false;
                 } else {
-                    // Frames per tick is the speed divided by 0.25, truncated. The interval is
-                    // scaled so the average rate stays at speed / 17 frames per millisecond. Speed
-                    // 1 gives 4 frames every 68 ms, speed 2 gives 8 every 68 ms, and speed 1.1
-                    // gives 4 every 61.8 ms or so.
-                    FramesPerTick = (int)(_PlaybackSpeed / .25);
+                    // Frames per tick is the speed divided by 0.25, truncated, and at least 1. The
+                    // interval is scaled so the average rate stays at speed / 17 frames per
+                    // millisecond. Speed 1 gives 4 frames every 68 ms, speed 2 gives 8 every 68 ms,
+                    // speed 1.1 gives 4 every 61.8 ms or so, and speed 0.1 gives 1 every 170 ms.
+                    FramesPerTick = Math.Max(1, (int)(_PlaybackSpeed / .25));
                     dashboardTimer.Enabled=true;
                     dashboardTimer.Interval=((DEFAULT_INTERVAL) * FramesPerTick) / _PlaybackSpeed;
                 }
@@ -180,7 +182,7 @@ namespace PrileVo.Frc.Dashboard.Clients.Playback.Core
                 if(_FramesPerTick==value) return;
                 
                 _FramesPerTick=value;
-                RaisePropertyChanged("PlaybackSpeed");
+                RaisePropertyChanged("FramesPerTick");
             }
         }
 
