@@ -79,7 +79,8 @@ namespace Dashboard2010
         {
             // The cast throws if the file's root element is not a ProcessingGraphCollection.
             if (GraphCollection == null)
-                GraphCollection = (ProcessingGraphCollection)XamlReader.Load(File.Open(GraphCollectionFilename, FileMode.Open));
+                using (FileStream stream = File.Open(GraphCollectionFilename, FileMode.Open))
+                    GraphCollection = (ProcessingGraphCollection)XamlReader.Load(stream);
 
             return GraphCollection;
         }

@@ -38,6 +38,12 @@ namespace Dashboard2010
             dlg.RestoreDirectory = true;
             dlg.InitialDirectory = @"C:\DashboardRecordings";
             var r = dlg.ShowDialog();
+            // Cancelled: there is nothing to play, so the player closes without running the graph.
+            if (r != true)
+            {
+                Close();
+                return;
+            }
 
             var filename = dlg.FileName;
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO.Ports;
+using System.Windows;
 using System.Windows.Threading;
 
 using PrileVo.Frc.Dashboard.Clients;
@@ -107,8 +108,10 @@ namespace Dashboard2010.Model
                     CameraProcessor = (PrileVo.Frc.Dashboard.Camera.CameraProcessor)graph.GraphOutputs[PrileVo.Frc.Dashboard.Camera.CameraProcessor.OutputKey];
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // The window stays open with nothing to show, so the user is told why.
+                MessageBox.Show(ex.Message, "Dashboard");
             }
         }
 
