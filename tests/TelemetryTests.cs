@@ -65,7 +65,7 @@ namespace PrileVo.Tests
             leaving.Run();
             leaving.Stop();
             Net.SendUdp(port, Packets.Build(7, Status("##status##", 123.5, 4242), Io(true, 0x5A)));
-            Net.WaitUntil(() => data.StandardData.SelonoidModules[0].Outputs == 0x5A);
+            Net.WaitUntil(() => data.StandardData.SolenoidModules[0].Outputs == 0x5A);
             graph.Stop();
 
             Assert.Equal(7, data.NonUserData.PacketNumber);
@@ -92,7 +92,7 @@ namespace PrileVo.Tests
             Assert.Equal(90.0, data.StatusData.CurrentHeading);
             Assert.Equal(11, data.StatusData.Time);
             Assert.Equal(1.5f, data.StandardData.AnalogModules[0].Inputs[0]);
-            Assert.Equal(0x3C, data.StandardData.SelonoidModules[0].Outputs);
+            Assert.Equal(0x3C, data.StandardData.SolenoidModules[0].Outputs);
         }
 
         [Fact]
@@ -104,7 +104,7 @@ namespace PrileVo.Tests
 
             Assert.Equal(45.0, data.StatusData.CurrentHeading);
             Assert.Equal(1, data.StatusData.Time);
-            Assert.Equal(2, data.StandardData.SelonoidModules[0].Outputs);
+            Assert.Equal(2, data.StandardData.SolenoidModules[0].Outputs);
         }
 
         [Fact]

@@ -14,7 +14,7 @@ namespace PrileVo.Frc.Dashboard.Model
   {
     private AnalogModuleData[] analogModules = new AnalogModuleData[2];
     private DigitalSidecarData[] sidecars = new DigitalSidecarData[2];
-    private SelonoidModuleData[] selonoids = new SelonoidModuleData[2];
+    private SolenoidModuleData[] solenoids = new SolenoidModuleData[2];
     private JoystickData[] joysticks = new JoystickData[4];
 
     public IOData()
@@ -29,9 +29,9 @@ namespace PrileVo.Frc.Dashboard.Model
         sidecars[i] = new DigitalSidecarData();
       }
 
-      for (int i = 0; i < selonoids.Length; i++)
+      for (int i = 0; i < solenoids.Length; i++)
       {
-        selonoids[i] = new SelonoidModuleData();
+        solenoids[i] = new SolenoidModuleData();
       }
     }
     public void Update(byte[] data)
@@ -58,7 +58,7 @@ namespace PrileVo.Frc.Dashboard.Model
           }
 
           // Only the first solenoid module is read from the packet.
-          SelonoidModules[0].Outputs = reader.ReadByte();
+          SolenoidModules[0].Outputs = reader.ReadByte();
         }
         else
         {
@@ -76,7 +76,7 @@ namespace PrileVo.Frc.Dashboard.Model
 						UpdateSidecar(i, reader);
 					}
 
-					SelonoidModules[0].Outputs = reader.ReadByte();
+					SolenoidModules[0].Outputs = reader.ReadByte();
         }
       }
       catch (Exception)
@@ -111,8 +111,7 @@ namespace PrileVo.Frc.Dashboard.Model
       // channel stores the mirrored byte.
       for (int i = 0; i < 10; i++)
       {
-        byte value = reader.ReadByte();
-	      d.Pwms[i].Value = value;
+        d.Pwms[i].Value = reader.ReadByte();
       }
     }
 
@@ -122,10 +121,10 @@ namespace PrileVo.Frc.Dashboard.Model
       set { analogModules = value; }
     }
 
-		public SelonoidModuleData[] SelonoidModules
+		public SolenoidModuleData[] SolenoidModules
 		{
-			get { return selonoids; }
-      set { selonoids = value; }
+			get { return solenoids; }
+      set { solenoids = value; }
 		}
 
     public DigitalSidecarData[] DigitalSidecars

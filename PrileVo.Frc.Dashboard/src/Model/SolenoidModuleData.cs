@@ -5,11 +5,11 @@ using MiscUtil.Conversion;
 
 namespace PrileVo.Frc.Dashboard.Model
 {
-  public class SelonoidModuleData
+  public class SolenoidModuleData
   {
     private byte outputs;
 
-    public SelonoidModuleData()
+    public SolenoidModuleData()
     {
 
     }
