@@ -11,7 +11,7 @@ namespace PrileVo.Frc.Dashboard.Clients.Playback
     /// <summary>
     /// Returns the player cached for id, creating one on first request; nothing is opened here.
     /// </summary>
-    public static CoreRecordPlayer GetRecorder(Guid id)
+    public static CoreRecordPlayer GetPlayer(Guid id)
     {
       CoreRecordPlayer player;
       players.TryGetValue(id, out player);
