@@ -23,13 +23,9 @@ namespace PrileVo.Frc.Dashboard.Camera
 
                 _TeamNumber = value;
                 if (_HostnameByTeamNumber) {
-                    int _byte2 = 0;
-                    int _byte3 = 0;
-
-                    _byte3 = value % 100;
-                    _byte2 = (value-_byte3)/100;
-                    var ip = string.Format ("10.{0}.{1}.2", _byte2, _byte3);
-                    HostName = ip;
+                    int byte3 = value % 100;
+                    int byte2 = (value-byte3)/100;
+                    HostName = string.Format ("10.{0}.{1}.2", byte2, byte3);
 
                     // Must follow the HostName assignment, which clears this flag. Without it,
                     // later team number changes would stop updating the address.

@@ -64,7 +64,7 @@ namespace PrileVo.Frc.Dashboard.Clients
 						new EndianBinaryReader(new BigEndianBitConverter(), ms))
 				{
 					// Read and discard first byte
-					byte theFirstByte = reader.ReadByte();
+					reader.ReadByte();
 
 					// Get the gostatus data
 					int goStatusBufferSize = reader.ReadInt32();
@@ -80,12 +80,12 @@ namespace PrileVo.Frc.Dashboard.Clients
 
 
 					// Get the I/O data
-					int ioDataSize = reader.ReadInt32();
+					reader.ReadInt32();
 					// The first length is only skipped; the second one sizes the I/O buffer.
-					int ioDataSize2 = reader.ReadInt32();
+					int ioDataSize = reader.ReadInt32();
 
-					byte[] ioDataBuffer = reader.ReadBytes(BoundedLength(ioDataSize2, ms));
-          if (ioDataSize2 > 0)
+					byte[] ioDataBuffer = reader.ReadBytes(BoundedLength(ioDataSize, ms));
+          if (ioDataSize > 0)
           {
             ioData.Update(ioDataBuffer);
           }

@@ -68,8 +68,8 @@ namespace PrileVo.Frc.Dashboard.Clients.Playback.Core
             {
                 dataFrames=new List<byte[]>();
                 frameImages=new List<long>();
-                var hasHeader=br.ReadInt32();
-                if(hasHeader==1103) {
+                var marker=br.ReadInt32();
+                if(marker==1103) {
                     version = br.ReadInt32();
                 } else {
                     version=0;
@@ -214,12 +214,12 @@ namespace PrileVo.Frc.Dashboard.Clients.Playback.Core
                     }
                    
                     if(imagesEnabled){
-                        long offset=this.frameImages[CurrentFrame];
+                        long imageId=this.frameImages[CurrentFrame];
                         // An image id of 0 means the frame has no image. Otherwise the file is
                         // named after the id, with a .jpg extension.
-                        if(offset!=0)
+                        if(imageId!=0)
                         {
-                            var imagePath=string.Format("{0}\\{1}.jpg", imageDirectory,offset);
+                            var imagePath=string.Format("{0}\\{1}.jpg", imageDirectory,imageId);
                             SendNewCameraData(File.ReadAllBytes(imagePath));
                         }
                     }
