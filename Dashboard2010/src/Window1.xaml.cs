@@ -22,8 +22,7 @@ namespace Dashboard2010
     }
 
 
-    private void 
-    Window_Loaded(object sender, RoutedEventArgs e)
+    private void Window_Loaded(object sender, RoutedEventArgs e)
     {
       // The switch value is a constant 0, so only the default branch runs; the playback branch
       // under case 1 is compiled but never reached.

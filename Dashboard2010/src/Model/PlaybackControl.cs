@@ -21,11 +21,11 @@ namespace Dashboard2010.Model
 
         #endregion
 
-/// <summary>
-/// Controls start visible. Every set raises a notification, even when the value is unchanged.
-/// </summary>
-private Visibility _ControlsVisability = Visibility.Visible;
- 
+        /// <summary>
+        /// Controls start visible. Every set raises a notification, even when the value is unchanged.
+        /// </summary>
+        private Visibility _ControlsVisability = Visibility.Visible;
+
         private CoreRecordPlayer player;
 
         private bool _CanAdvance;
